@@ -132,7 +132,7 @@ public static class VersionExtensions
     /// <summary>
     /// Parses a byte array to a version
     /// </summary>
-    public static Version Parse(byte[] data)
+    public static Version Parse(this byte[] data)
     {
         // Bytes are read in little-endian order: data[3] is Major and data[0] is Revision. At
         // least 4 elements are required.

@@ -1,6 +1,4 @@
 using SelreBex.DataInterpretation.ADMA.Header;
-using SelreBex.Logging;
-using SelreBex.ProjectManagement.Project;
 using Newtonsoft.Json.Linq;
 
 namespace SelreBex.DataInterpretation.ADMA
@@ -165,6 +163,74 @@ namespace SelreBex.DataInterpretation.ADMA
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// Not implemented: ADMA data is binary.
+        /// </summary>
+        /// <param name="data">Received string to parse</param>
+        internal override ADMADataSample CreateDataSample(string data)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Interprets one received packet and queues its ADMADataSample for DequeDataSample.
+        /// Data that gives no sample is dropped.
+        /// </summary>
+        /// <param name="data">Received packet.</param>
+        internal override void CreateMultiDataSample(ReceivedData data)
+        {
+            ADMADataSample? dataSample = null;
+            try
+            {
+                using var ms = new MemoryStream(data.ReceivedBytes.ToArray());
+                switch (identifyMessageFormat(ms))
+                {
+                    case BasicDataPackageType.GBIN:
+                        dataSample = createGBINGRnDDataSample(data);
+                        break;
+
+                    case BasicDataPackageType.DeltaData:
+                        dataSample = createDeltaDataSample(data);
+                        break;
+
+                    case BasicDataPackageType.SteeringRobotTargetData:
+                        dataSample = createTargetDataSample(data);
+                        break;
+
+                    case BasicDataPackageType.GRnD:
+                        dataSample = createGRnDDataSample(ms);
+                        break;
+                }
+            }
+            catch (Exception)
+            {
+                dataSample = null;
+            }
+
+            if (dataSample != null)
+            {
+                _sampleQueue.Enqueue(dataSample);
+            }
+        }
+
+        /// <summary>
+        /// Interprets one received packet and queues its ADMADataSample for DequeDataSample.
+        /// </summary>
+        /// <param name="data">Received packet.</param>
+        internal override void CreateMultiDataSample(byte[] data)
+        {
+            CreateMultiDataSample(new ReceivedData(data));
+        }
+
+        /// <summary>
+        /// Not implemented: ADMA data is binary.
+        /// </summary>
+        /// <param name="data">Received string to parse</param>
+        internal override void CreateMultiDataSample(string data)
+        {
+            throw new NotImplementedException();
         }
 
         /// <summary>

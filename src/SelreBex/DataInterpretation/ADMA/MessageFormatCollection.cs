@@ -122,7 +122,7 @@ namespace SelreBex.DataInterpretation.ADMA
         {
             // Looks in the XMLDefinitions folder under the application base directory; a missing
             // folder or no .xml files means no external definitions.
-            var assemblyPath = AppDomain.CurrentDomain.BaseDirectory + @"XMLDefinitions\";
+            var assemblyPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "XMLDefinitions");
             DirectoryInfo dirInfo = new DirectoryInfo(assemblyPath);
             if (!dirInfo.Exists)
             {

@@ -175,6 +175,10 @@ namespace SelreBex.DataInterpretation.GNSS
 
 						_sampleQueue.Enqueue(dataSample);
 
+						// The rest kept for the next call starts after the queued message, also
+						// when the loop ends before it scans the bytes that follow.
+						LastIndex = Index + sampleLength;
+
 						// Together with the loop's ++, this jumps to the first byte after the
 						// message.
 						Index += sampleLength - 1;

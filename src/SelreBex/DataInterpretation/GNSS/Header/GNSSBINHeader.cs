@@ -78,7 +78,7 @@ namespace SelreBex.DataInterpretation.GNSS.Header
 			// received data.
 			HEADER_LENGTH_28 headerStruct = StructConverter.CopyByteArrayToStruct<HEADER_LENGTH_28>(data);
 
-			this.GNSS_Sync = $"{headerStruct.GNSS_SYNC}";
+			this.GNSS_Sync = BitConverter.ToString(headerStruct.GNSS_SYNC);
 			this.HeaderLength = (int)headerStruct.HEAD_LENGTH;
 			this.MessageID = (NMEAMessageID)headerStruct.MESSAGE_ID;
 			this.MessageLength = (int)headerStruct.MESSAGE_LENGTH;

@@ -1,0 +1,13 @@
+namespace SelreBex;
+
+/// <summary>
+/// Kind of packet, identified by its leading bytes.
+/// </summary>
+public enum BasicDataPackageType
+{
+    Unknown,
+    GBIN,
+    GRnD,
+    DeltaData,
+    SteeringRobotTargetData
+}

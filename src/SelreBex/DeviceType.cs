@@ -1,0 +1,10 @@
+namespace SelreBex;
+
+/// <summary>
+/// Family of the device that sent the data.
+/// </summary>
+public enum DeviceType
+{
+    ADMA,
+    GNSS
+}
