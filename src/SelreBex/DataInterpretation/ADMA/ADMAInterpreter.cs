@@ -181,10 +181,10 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <param name="data">Received packet.</param>
         internal override void CreateMultiDataSample(ReceivedData data)
         {
-            ADMADataSample? dataSample = null;
             try
             {
                 using var ms = new MemoryStream(data.ReceivedBytes.ToArray());
+                ADMADataSample? dataSample = null;
                 switch (identifyMessageFormat(ms))
                 {
                     case BasicDataPackageType.GBIN:
@@ -203,15 +203,15 @@ namespace SelreBex.DataInterpretation.ADMA
                         dataSample = createGRnDDataSample(ms);
                         break;
                 }
+
+                if (dataSample != null)
+                {
+                    _sampleQueue.Enqueue(dataSample);
+                }
             }
             catch (Exception)
             {
-                dataSample = null;
-            }
-
-            if (dataSample != null)
-            {
-                _sampleQueue.Enqueue(dataSample);
+                // Data that cannot be interpreted gives no sample, as in createFromStream.
             }
         }
 
