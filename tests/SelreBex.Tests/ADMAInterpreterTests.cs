@@ -191,14 +191,23 @@ public class ADMAInterpreterTests
         interpreter.CreateMultiDataSample(new ReceivedData(new DateTime(2026, 1, 2), Packets.Target()));
         interpreter.CreateMultiDataSample(Packets.GRnD(new uint[] { 5 }, Array.Empty<float>()));
         interpreter.CreateMultiDataSample(Packets.GBIN(insTimeMsec: 2000));
+        interpreter.CreateMultiDataSample(Packets.Delta(true, targetSerialNumber: 31234));
+        interpreter.PreferredFormatID = FormatID.SRData;
+        interpreter.CreateMultiDataSample(Packets.Target());
 
-        Assert.Equal(5, interpreter.CountAvailableDataSample);
+        Assert.Equal(7, interpreter.CountAvailableDataSample);
         Assert.Equal(1000m, interpreter.DequeDataSample().GetChannel(3196).Value);
         Assert.Equal(FormatID.AddOnDelta, interpreter.DequeDataSample().FormatID);
         var target = interpreter.DequeDataSample();
         Assert.Equal(FormatID.TargetData, target.FormatID);
         Assert.Equal(new DateTime(2026, 1, 2), target.RawData.TimeStamp);
         Assert.Equal(new[] { 5m }, interpreter.DequeDataSample().GetValuesDecimal());
+        Assert.Equal(2000m, interpreter.DequeDataSample().GetChannel(3196).Value);
+        var delta71 = interpreter.DequeDataSample();
+        Assert.Equal(new Version(7, 1, 0, 0), delta71.FormatVersionUsed);
+        Assert.Equal(31234m, delta71.GetChannel(6025).Value);
+        Assert.Equal(FormatID.SRData, interpreter.DequeDataSample().FormatID);
+        interpreter.CreateMultiDataSample(Packets.GBIN());
         Assert.Equal(1, interpreter.CountAvailableDataSample);
 
         interpreter.ClearDataBuffer();
@@ -224,6 +233,11 @@ public class ADMAInterpreterTests
         Assert.NotSame(sample.ADMAHeader, clone.ADMAHeader);
         Assert.Equal(sample.RawData.ReceivedBytes, clone.RawData.ReceivedBytes);
         Assert.NotSame(sample.RawData, clone.RawData);
+
+        var delta = interpreter.CreateDataSample(Packets.Delta())!;
+        var deltaClone = (ADMADataSample)delta.DeepClone();
+        Assert.Null(deltaClone.ADMAHeader);
+        Assert.Equal(delta.RawData.ReceivedBytes, deltaClone.RawData.ReceivedBytes);
 
         var collection = new ADMADataSampleCollection(FormatID.ADMAnet, new Version(1, 0, 0, 0));
         Assert.Null(collection.GetValuesDecimal());

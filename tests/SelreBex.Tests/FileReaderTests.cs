@@ -58,7 +58,9 @@ public class FileReaderTests : IDisposable
         Assert.Equal(FormatID.TargetData, reader.GetSample(3).FormatID);
         Assert.Null(reader.GetSample(4));
         Assert.Equal(1000m, reader.GetSample(0).GetChannel(3196).Value);
-        Assert.Equal(new[] { 1000m, 2000m }, reader.GetSampleRange(0, 1).Select(s => s.GetChannel(3196).Value));
+        Assert.Equal(new[] { FormatID.ADMAnet, FormatID.AddOnDelta }, reader.GetSampleRange(1, 2).Select(s => s.FormatID));
+        Assert.Equal(new[] { 1000m }, reader.GetSampleRange(0, 1).Select(s => s.GetChannel(3196).Value));
+        Assert.Equal(new[] { FormatID.AddOnDelta, FormatID.TargetData }, reader.GetSampleRange(2, 5).Select(s => s.FormatID));
     }
 
     [Fact]

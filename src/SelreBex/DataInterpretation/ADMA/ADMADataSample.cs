@@ -100,14 +100,14 @@ namespace SelreBex.DataInterpretation.ADMA
 					DataSizeInByte = this.DataSizeInByte
 				}, clonedChannelCollection);
 
-			// The header is copied only when raw data exists. A sample without raw data clones
-			// with a null ADMAHeader.
+			// The header is copied only when raw data exists. A sample without raw data, or
+			// without a header (delta, target), clones with a null ADMAHeader.
 			if (RawData != null)
 			{
 				// This stores a private copy of the bytes but does not pass them on to the channel
 				// collection, unlike SetRawData.
 				newDataSample.SetRawDataCloned(RawData);
-				newDataSample.ADMAHeader = ADMAHeader.DeepClone();
+				newDataSample.ADMAHeader = ADMAHeader?.DeepClone();
 			}
 
 			return newDataSample;

@@ -1186,11 +1186,12 @@ namespace SelreBex.DataInterpretation.ADMA
             var memoryOffset = generateMemoryOffset(revRawData);
             var verIndex = indexCodeVersion(4000, memoryOffset);
 
-            Version dataSampleVersion = new Version(
-                revRawData.ReceivedBytes[verIndex + 2],
-                revRawData.ReceivedBytes[verIndex + 3],
-                revRawData.ReceivedBytes[verIndex + 0],
-                revRawData.ReceivedBytes[verIndex + 1]);
+            Version dataSampleVersion = revRawData.ReceivedBytes[verIndex + 2] switch
+            {
+                7 => new Version("7.0.0.0"),
+                71 => new Version("7.1.0.0"),
+                _ => new Version("0.0.0.0")
+            };
 
             var admaDataSample = messageFormats!.GetClonedMessageFormat(FormatID.AddOnDelta, dataSampleVersion)!;
 
@@ -1266,8 +1267,8 @@ namespace SelreBex.DataInterpretation.ADMA
             }
 
 
-            var admaDataSample =
-                messageFormats!.GetClonedMessageFormat(FormatID.TargetData, dataSampleVersion)!;
+            var admaDataSample = messageFormats!.GetClonedMessageFormat(
+                _preferredFormatID == FormatID.SRData ? FormatID.SRData : FormatID.TargetData, dataSampleVersion)!;
 
 
             admaDataSample.SetRawData(revRawData);

@@ -176,16 +176,14 @@ namespace SelreBex.DataIO.FileIO.ADMA
         {
             List<ADMADataSample> retValue = new List<ADMADataSample>();
             
-            // Reading starts at the current SampleIndex, not at the sampleIndex argument. The
-            // argument is only compared with SampleCount. Up to count+1 samples can be returned.
-            ADMADataSample dataSample = GetSample(SampleIndex);
+            ADMADataSample dataSample = count > 0 ? GetSample(sampleIndex) : null;
             if (dataSample != null)
             {
                 retValue.Add(dataSample);
 
                 if (sampleIndex < SampleCount)
                 {
-                    for (int i = 0; i < count; i++)
+                    for (int i = 1; i < count; i++)
                     {
                         dataSample = GetSample(Direction.Forward);
                         if (dataSample == null)
