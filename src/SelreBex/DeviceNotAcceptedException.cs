@@ -6,10 +6,10 @@ namespace SelreBex;
 [Serializable]
 public class DeviceNotAcceptedException : Exception
 {
-    private List<DeviceType> _acceptableDevices;
+    private List<DeviceType> _acceptableDevices = new List<DeviceType>();
     /// <summary>
-    /// Returns a copy, so callers cannot change the stored list. It throws a NullReferenceException
-    /// when the exception was built by any constructor other than the list one.
+    /// Returns a copy, so callers cannot change the stored list. It is empty when the exception
+    /// was built by any constructor other than the list one.
     /// </summary>
     public IEnumerable<DeviceType> AcceptableDevices => _acceptableDevices.ToArray();
 

@@ -51,8 +51,7 @@ public static class IPAddressExtensions
         var a = ip.GetNetworkAddress(subnet);
         var b = ip2.GetNetworkAddress(subnet);
 
-        // Throws NullReferenceException if ip and subnet differ in address family, because the
-        // call above returns null.
-        return a.Equals(b);
+        // False if ip and subnet differ in address family, because the call above returns null.
+        return a != null && a.Equals(b);
     }
 }

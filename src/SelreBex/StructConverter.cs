@@ -59,13 +59,18 @@ namespace SelreBex
             byte[] arr = new byte[arrLen];
 
             IntPtr ptr = Marshal.AllocHGlobal(arrLen);
-            // Passing true frees any old content at ptr before writing. The block comes fresh from
-            // AllocHGlobal with nothing to free there.
-            Marshal.StructureToPtr<S>(str, ptr, true);
-            Marshal.Copy(ptr, arr, 0, arrLen);
-            // The block is freed only on this success path. If StructureToPtr or Copy throws, the
-            // unmanaged memory is not released.
-            Marshal.FreeHGlobal(ptr);
+            try
+            {
+                // Passing false leaves the block alone before writing: it comes fresh from
+                // AllocHGlobal, with no old structure in it to free.
+                Marshal.StructureToPtr<S>(str, ptr, false);
+                Marshal.Copy(ptr, arr, 0, arrLen);
+            }
+            finally
+            {
+                // The block is freed also when StructureToPtr or Copy throws.
+                Marshal.FreeHGlobal(ptr);
+            }
             return arr;
         }
     }

@@ -63,9 +63,9 @@ public static class VersionExtensions
                 continue;
             }
 
-            // Starting at 0 with a strict > test means values of 0 (and -1, for unset Build or
-            // Revision) are only kept through the == branch while nothing higher has been found.
-            int highestVersionOfElement = 0;
+            // Starting at -1 with a strict > test means values of -1 (unset Build or Revision) are
+            // only kept through the == branch while nothing higher has been found.
+            int highestVersionOfElement = -1;
 
             // Ascending order means that once a higher value is found, the list is cleared and
             // rebuilt from that value upward.
@@ -92,10 +92,8 @@ public static class VersionExtensions
 
         if (versionsList.Count != 1) return null;
 
-        return new Version(versionsList[0][_versionElementIndex[VersionElement.Major]],
-            versionsList[0][_versionElementIndex[VersionElement.Minor]],
-            versionsList[0][_versionElementIndex[VersionElement.Build]],
-            versionsList[0][_versionElementIndex[VersionElement.Revision]]);
+        // Unset (-1) elements are left out, so a two- or three-part candidate comes back as it was.
+        return Version.Parse(string.Join(".", versionsList[0].TakeWhile(element => element >= 0)));
     }
 
     /// <summary>
@@ -157,8 +155,9 @@ public static class VersionExtensions
         var arrToCompare = new int[] { versionToCompare.Major, versionToCompare.Minor, versionToCompare.Build, versionToCompare.Revision };
         var toComparison = new int[] { version.Major, version.Minor, version.Build, version.Revision };
 
-        // Each non-flagged element is checked on its own with no early success. Example: 2.0
-        // against 1.5 returns false, because Minor 0 < 5.
+        // The non-flagged elements are compared in order, so the first one that is higher decides.
+        // Example: 2.0 against 1.5 returns true, because Major 2 > 1.
+        bool isHigher = false;
         foreach (VersionElement ve in Enum.GetValues(typeof(VersionElement)))
         {
             if (EqualElements.HasFlag(ve))
@@ -168,7 +167,8 @@ public static class VersionExtensions
             }
             else
             {
-                if (arrToCompare[IndexOfVersionElement(ve)] < toComparison[IndexOfVersionElement(ve)]) return false;
+                if (!isHigher && arrToCompare[IndexOfVersionElement(ve)] < toComparison[IndexOfVersionElement(ve)]) return false;
+                isHigher |= arrToCompare[IndexOfVersionElement(ve)] > toComparison[IndexOfVersionElement(ve)];
             }
         }
 

@@ -233,6 +233,9 @@ public class ADMAInterpreterTests
         Assert.NotSame(sample.ADMAHeader, clone.ADMAHeader);
         Assert.Equal(sample.RawData.ReceivedBytes, clone.RawData.ReceivedBytes);
         Assert.NotSame(sample.RawData, clone.RawData);
+        Assert.Equal(21345u, clone.SerialNumber);
+        Assert.Equal(sample.Alias, clone.Alias);
+        Assert.Equal(sample.FormatVersionExpected, clone.FormatVersionExpected);
 
         var delta = interpreter.CreateDataSample(Packets.Delta())!;
         var deltaClone = (ADMADataSample)delta.DeepClone();

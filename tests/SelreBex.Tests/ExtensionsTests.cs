@@ -45,6 +45,7 @@ public class ExtensionsTests
         Assert.Equal(new Version(1, 0, 2, 0), new Version(1, 0, 5, 0).EqualOrHighest(versions, VersionElement.Minor));
         Assert.Equal(new Version(1, 0, 1, 0), new Version(1, 0, 1, 0).EqualOrHighest(versions, VersionElement.Minor | VersionElement.Build));
         Assert.Null(new Version(1, 2, 0, 0).EqualOrHighest(versions, VersionElement.Minor));
+        Assert.Equal(new Version(1, 1), new Version(1, 1, 0, 0).EqualOrHighest(new List<Version> { new(1, 0), new(1, 1) }, VersionElement.Minor));
 
         Assert.True(new Version(1, 5).InRange(new Version(1, 0), new Version(2, 0)));
         Assert.False(new Version(1, 0).InRange(new Version(1, 0), new Version(2, 0)));
@@ -55,7 +56,8 @@ public class ExtensionsTests
         Assert.Equal(new Version(1, 2, 3, 4), new byte[] { 4, 3, 2, 1 }.Parse());
 
         Assert.True(new Version(2, 5, 0, 0).HigherOrEqual(new Version(2, 3, 0, 0), VersionElement.Major));
-        Assert.False(new Version(2, 0, 0, 0).HigherOrEqual(new Version(1, 5, 0, 0), VersionElement.Build));
+        Assert.True(new Version(2, 0, 0, 0).HigherOrEqual(new Version(1, 5, 0, 0), VersionElement.Build));
+        Assert.False(new Version(1, 5, 0, 0).HigherOrEqual(new Version(2, 0, 0, 0), VersionElement.Build));
         Assert.False(new Version(3, 5, 0, 0).HigherOrEqual(new Version(2, 3, 0, 0), VersionElement.Major));
     }
 

@@ -91,6 +91,23 @@ public class FileReaderTests : IDisposable
     }
 
     [Fact]
+    public void BINReaderStartsANewIndexForASecondFile()
+    {
+        var reader = new ADMABINReader();
+        reader.InitReader(writeFile(".gsdb", Packets.GBIN(insTimeMsec: 1000), Packets.GBIN(insTimeMsec: 2000)));
+        reader.GetSample(Direction.Forward);
+        reader.GetSample(Direction.Forward);
+        reader.DeinitReader();
+
+        reader.InitReader(writeFile(".gsdb", Packets.Target()));
+
+        Assert.Equal(0, reader.SampleCount);
+        Assert.Equal(FormatID.TargetData, reader.GetSample(Direction.Forward).FormatID);
+        Assert.Equal(1, reader.SampleCount);
+        reader.DeinitReader();
+    }
+
+    [Fact]
     public void BlockReaderGroupsByFormatVersionAndTargetSerialNumber()
     {
         var path = writeFile(".gsdb", Packets.GBIN(insTimeMsec: 1000), stray, Packets.Delta(true, targetSerialNumber: 5),

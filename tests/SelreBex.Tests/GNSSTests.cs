@@ -1,4 +1,5 @@
 using System.Buffers.Binary;
+using System.Reflection;
 using SelreBex.DataInterpretation;
 using SelreBex.DataInterpretation.GNSS;
 using SelreBex.DataInterpretation.GNSS.Header;
@@ -74,5 +75,26 @@ public class GNSSTests
         interpreter.CreateMultiDataSample(new ReceivedData(new byte[] { 0, 0, 0 }));
 
         Assert.Equal(1, interpreter.CountAvailableDataSample);
+
+        var endsOnBuffer = new GNSSBINDataInterpreter();
+        endsOnBuffer.CreateMultiDataSample(new ReceivedData(message(42)));
+        Assert.Equal(1, endsOnBuffer.CountAvailableDataSample);
+        endsOnBuffer.CreateMultiDataSample(new ReceivedData(message(43)));
+        Assert.Equal(2, endsOnBuffer.CountAvailableDataSample);
+    }
+
+    [Fact]
+    public void TimestampRangesOfDroppedBytesAreRemoved()
+    {
+        var interpreter = new GNSSBINDataInterpreter();
+        var ranges = typeof(DataInterpreter<GNSSDataSample>).GetField("_timeStampCollection", BindingFlags.NonPublic | BindingFlags.Instance)!;
+
+        for (int i = 0; i < 5; i++)
+        {
+            interpreter.CreateMultiDataSample(new ReceivedData(message(42).Concat(new byte[] { 0, 0 }).ToArray()));
+        }
+
+        Assert.Equal(5, interpreter.CountAvailableDataSample);
+        Assert.Single((List<TimeStampRange>)ranges.GetValue(interpreter)!);
     }
 }

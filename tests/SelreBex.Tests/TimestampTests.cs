@@ -28,5 +28,12 @@ public class TimestampTests
         Assert.Equal(new DateTime(2018, 5, 7, 1, 0, 0), timestamp.UTCTimeStamp);
         Assert.Equal(90_000_000m, timestamp.INSTimeMsec);
         Assert.Equal(2000m, timestamp.INSTimeWeek);
+
+        var beforeUTCMidnight = new Timestamp(5_000m);
+        beforeUTCMidnight.SetRecordingDate(new DateTime(2018, 5, 7));
+        beforeUTCMidnight.SetLeapSeconds(18m);
+        Assert.Equal(new DateTime(2018, 5, 6, 23, 59, 47), beforeUTCMidnight.UTCTimeStamp);
+        Assert.Equal(86_387_000m, beforeUTCMidnight.INSTimeMsec);
+        Assert.Equal(2000m, beforeUTCMidnight.INSTimeWeek);
     }
 }

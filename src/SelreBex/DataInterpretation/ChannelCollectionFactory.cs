@@ -81,8 +81,11 @@ namespace SelreBex.DataInterpretation
                 ChannelCollection cc = new ChannelCollection();
                 foreach (XmlNode package in dataSpecification.ChildNodes)
                 {
-                    // Every child node must carry a PackageID attribute, otherwise this throws and
-                    // the whole definition is rejected. Packages with ID 0 are skipped entirely,
+                    // Comments and whitespace between the packages are no packages.
+                    if (package.NodeType != XmlNodeType.Element)
+                        continue;
+                    // Every package element must carry a PackageID attribute, otherwise this throws
+                    // and the whole definition is rejected. Packages with ID 0 are skipped entirely,
                     // including their channels.
                     uint packageID = uint.Parse(package.Attributes.GetNamedItem("PackageID").Value);
                     if (packageID != 0)

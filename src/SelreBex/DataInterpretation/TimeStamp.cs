@@ -175,10 +175,13 @@ namespace SelreBex.DataInterpretation
 				int dayOffset = (int)this.UTCTimeStamp.DayOfWeek;
 
 				// Example: Monday, time of day 3 618 000 and 18 leap seconds give 86 400 000 + 3
-				// 618 000 − 18 000 = 90 000 000.
+				// 618 000 − 18 000 = 90 000 000. Where the leap seconds reach back over midnight, the
+				// UTC time of day is taken from the day before: Monday 5 000 with 18 leap seconds gives
+				// Sunday 86 387 000.
 				this.INSTimeMsec = dayOffset * DAY_IN_MILLISECONDS + // Day offset
-								   GPSTimeSinceMidnight - // Milliseconds since midnight
-								   LeapSeconds * SECONDS_IN_MILLISECONDS; // Leaped seconds since last between GPS and UTC timescale
+								   (GPSTimeSinceMidnight - // Milliseconds since midnight
+								   LeapSeconds * SECONDS_IN_MILLISECONDS + // Leaped seconds since last between GPS and UTC timescale
+								   DAY_IN_MILLISECONDS) % DAY_IN_MILLISECONDS;
 
 				// Calculate day span since start of GPS timescale UTC_START_TIME = 1980 - 01 - 06 
 				var span = this.UTCTimeStamp.Subtract(UTC_START_TIME);

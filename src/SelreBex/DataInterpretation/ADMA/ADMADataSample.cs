@@ -87,8 +87,8 @@ namespace SelreBex.DataInterpretation.ADMA
 			// The channel collection is cloned so the copy and the source never share channel
 			// objects.
 			var clonedChannelCollection = (ChannelCollection)_measurementData.Clone();
-			// Only the format values passed here are carried into the copy. Serial number, alias,
-			// expected version, sample time and package size keep their defaults.
+			// The format values, serial number, alias, expected version, package size and header
+			// are carried into the copy. The sample time keeps its default.
 			var newDataSample = new ADMADataSample(
 				new MessageFormatHeaderDefinition()
 				{
@@ -99,15 +99,18 @@ namespace SelreBex.DataInterpretation.ADMA
 					HeaderSizeInByte = this.HeaderSizeInByte,
 					DataSizeInByte = this.DataSizeInByte
 				}, clonedChannelCollection);
+			newDataSample.SerialNumber = SerialNumber;
+			newDataSample.Alias = Alias;
+			newDataSample.FormatVersionExpected = FormatVersionExpected;
+			newDataSample.PackageSizeInByte = PackageSizeInByte;
+			// A sample without a header (delta, target) clones with a null ADMAHeader.
+			newDataSample.ADMAHeader = ADMAHeader?.DeepClone();
 
-			// The header is copied only when raw data exists. A sample without raw data, or
-			// without a header (delta, target), clones with a null ADMAHeader.
 			if (RawData != null)
 			{
 				// This stores a private copy of the bytes but does not pass them on to the channel
 				// collection, unlike SetRawData.
 				newDataSample.SetRawDataCloned(RawData);
-				newDataSample.ADMAHeader = ADMAHeader?.DeepClone();
 			}
 
 			return newDataSample;

@@ -148,8 +148,9 @@ namespace SelreBex.DataInterpretation.GNSS
 					// bytes.
 					int sampleLength = headerLength + headerGECKO.MessageLength + CRC32_LENGTH_COUNT_BYTE;
 
-					// Take out timestamp from timestamp range collection
-					if (Index + sampleLength < _rawDataBytes.Length)
+					// Take out timestamp from timestamp range collection. A message may end on the
+					// buffer's last byte.
+					if (Index + sampleLength <= _rawDataBytes.Length)
 					{
 						byte[] csvRow = new byte[sampleLength];
 
@@ -226,13 +227,17 @@ namespace SelreBex.DataInterpretation.GNSS
 					}
 				}
 
+				// Only the ranges that still reach into the kept rest stay.
+				_timeStampCollection = negativeIndices;
+
 				// A range that started before the cut is clamped to begin at index 0.
 				_timeStampCollection[0].IndexBegin = _timeStampCollection[0].IndexBegin < 0 ? 0 : _timeStampCollection[0].IndexBegin;
 				return;
 			}
 
-			// Clear data buffer
-			this.ClearDataBuffer();
+			// Clear data buffer and ranges; the queued samples stay for the caller.
+			_rawDataBytes = null;
+			_timeStampCollection.Clear();
 		}
 
 		private bool sequenceEqual(byte[] data, int startIndex, byte[] toCompare)

@@ -115,11 +115,13 @@ namespace SelreBex.DataIO.FileIO.ADMA
         /// <param name="FilePath"></param>
         public void InitReader(string FilePath)
         {
-            // Reopening resets _fileScanned, but _sampleIndices and _currentSampleIndex are kept.
-            // An index built for an earlier file stays in place.
+            // Reopening resets _fileScanned, _sampleIndices and _currentSampleIndex, so no index
+            // built for an earlier file stays in place.
             _dataStream = File.OpenRead(FilePath);
             _dataStream.Seek(0, SeekOrigin.Begin);
             _fileScanned = false;
+            _sampleIndices.Clear();
+            _currentSampleIndex = 0;
         }
 
         /// <summary>
@@ -227,6 +229,13 @@ namespace SelreBex.DataIO.FileIO.ADMA
             }
             else if (_dataStream.Position < _dataStream.Length - 1 && _currentSampleIndex == _sampleIndices.Count - 1)
             {
+                // After a rewind to the start, the current sample is read past first, so it is not
+                // indexed a second time.
+                if (_dataStream.Position <= _sampleIndices[_currentSampleIndex].Index)
+                {
+                    _dataStream.Seek(_sampleIndices[_currentSampleIndex].Index, SeekOrigin.Begin);
+                    _interpreter.CreateDataSample(_dataStream);
+                }
                 dataSample = _interpreter.CreateDataSample(_dataStream);
                 if (dataSample != null && dataSample.GetType() == typeof(ADMADataSample))
                 {

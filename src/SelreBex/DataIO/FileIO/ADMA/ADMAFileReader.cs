@@ -106,7 +106,7 @@ namespace SelreBex.DataIO.FileIO.ADMA
 
         protected override void initFileReader()
         {
-            // The extension check is case-sensitive, so ".GSDB" counts as unknown.
+            // The extension check ignores case, so ".GSDB" counts as ".gsdb".
             setFileCoding(_fileInfo.Extension);
             if (_fileCoding == FileCoding.UNKNOWN)
             {
@@ -130,7 +130,7 @@ namespace SelreBex.DataIO.FileIO.ADMA
         /// <param name="extension"></param>
         private void setFileCoding(string extension)
         {
-            switch (extension)
+            switch (extension.ToLowerInvariant())
             {
                 case ".gsda": _fileCoding = FileCoding.ASCII; break;
                 case ".gsdb": _fileCoding = FileCoding.BIN; break;
