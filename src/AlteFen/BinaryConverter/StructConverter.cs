@@ -63,13 +63,18 @@ namespace AlteFen.BinaryConverter
 
             IntPtr pnt = Marshal.AllocHGlobal(size);
 
-            // The true argument frees existing content at the pointer first, but this is a fresh
-            // AllocHGlobal block with undefined content.
-            Marshal.StructureToPtr(str, pnt, true);
-            Marshal.Copy(pnt, data, 0, size);
-            // If marshalling throws, this line is not reached and the unmanaged block is never
-            // freed.
-            Marshal.FreeHGlobal(pnt);
+            try
+            {
+                // The false argument leaves the fresh AllocHGlobal block alone: it holds no old
+                // structure to free.
+                Marshal.StructureToPtr(str, pnt, false);
+                Marshal.Copy(pnt, data, 0, size);
+            }
+            finally
+            {
+                // The unmanaged block is freed also when marshalling throws.
+                Marshal.FreeHGlobal(pnt);
+            }
 
             return data;
         }

@@ -69,6 +69,9 @@ namespace AlteFen.DataInterpretation
                 var channelCollection = new ChannelCollection();
                 foreach (XmlNode packageNode in dataSpecification.ChildNodes)
                 {
+                    // Comments and whitespace between the packages are no packages.
+                    if (packageNode.NodeType != XmlNodeType.Element)
+                        continue;
                     // Parse failures and missing attributes end up as
                     // XMLDefinitionInvalidException through the catch below.
                     uint packageID = uint.Parse(packageNode.Attributes.GetNamedItem("PackageID").Value);
@@ -104,11 +107,11 @@ namespace AlteFen.DataInterpretation
                             case DataType.UINT:
                             case DataType.IEEEFloat:
                             case DataType.ABDFloat:
-                                // Convert uses the current culture, so a decimal point in the XML
-                                // may fail to parse under a comma culture.
-                                var min = Convert.ToDecimal(channelNode.SelectSingleNode("Min").InnerText);
-                                var max =  Convert.ToDecimal(channelNode.SelectSingleNode("Max").InnerText);
-                                var scale = Convert.ToDecimal(channelNode.SelectSingleNode("Scale").InnerText);
+                                // The XML holds decimal points, so these are read in the invariant
+                                // culture, whatever the current one.
+                                var min = Convert.ToDecimal(channelNode.SelectSingleNode("Min").InnerText, System.Globalization.CultureInfo.InvariantCulture);
+                                var max =  Convert.ToDecimal(channelNode.SelectSingleNode("Max").InnerText, System.Globalization.CultureInfo.InvariantCulture);
+                                var scale = Convert.ToDecimal(channelNode.SelectSingleNode("Scale").InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                 var unitXMLName = channelNode.SelectSingleNode("Unit").InnerText;
                                 var byteOffsetNumeric = Convert.ToUInt32(channelNode.SelectSingleNode("ByteOffset").InnerText);
                                 var bitOffsetNumeric = Convert.ToUInt32(channelNode.SelectSingleNode("BitOffset").InnerText);

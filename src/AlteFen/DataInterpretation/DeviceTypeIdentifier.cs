@@ -46,9 +46,10 @@ namespace AlteFen.DataInterpretation
                     return InternalMesssageTypeID.GBIN;
                 else if (id.StartsWith("GRnD", StringComparison.Ordinal))
                     return InternalMesssageTypeID.GRnD;
-                else if (id.StartsWith(Encoding.UTF8.GetString(new byte[] { 192, 181, 62, 112 })))
+                // These signatures are no valid UTF-8, so they are compared as bytes.
+                else if (buffer.AsSpan(0, 4).SequenceEqual(new byte[] { 192, 181, 62, 112 }))
                     return InternalMesssageTypeID.ABDDelta;
-                else if (id.StartsWith(Encoding.UTF8.GetString(new byte[] { 192, 181, 62, 0 })))
+                else if (buffer.AsSpan(0, 4).SequenceEqual(new byte[] { 192, 181, 62, 0 }))
                     return InternalMesssageTypeID.ABDSteeringRobot;
                 else
                     return InternalMesssageTypeID.GNSS;

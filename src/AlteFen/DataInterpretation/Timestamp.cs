@@ -104,7 +104,9 @@ namespace AlteFen.DataInterpretation
                 var day = UTCTimeStamp.DayOfWeek;
 
                 // The day of the week counts from Sunday, which matches the start of the GPS week.
-                INSTimeMsec = ((decimal)day) * DAY_IN_MILLISECONDS + GPSTimeSinceMidnight - LeapSeconds * SECONDS_IN_MILLISECONDS;
+                // Where the leap seconds reach back over midnight, the UTC time of day is taken
+                // from the day before.
+                INSTimeMsec = ((decimal)day) * DAY_IN_MILLISECONDS + (GPSTimeSinceMidnight - LeapSeconds * SECONDS_IN_MILLISECONDS + DAY_IN_MILLISECONDS) % DAY_IN_MILLISECONDS;
                 INSTimeWeek = (decimal)((int)UTCTimeStamp.Subtract(UTC_START_TIME).TotalDays / 7);
             }
         }
