@@ -233,8 +233,7 @@ namespace SelreBex.DataIO.FileIO.ADMA
                 // indexed a second time.
                 if (_dataStream.Position <= _sampleIndices[_currentSampleIndex].Index)
                 {
-                    _dataStream.Seek(_sampleIndices[_currentSampleIndex].Index, SeekOrigin.Begin);
-                    _interpreter.CreateDataSample(_dataStream);
+                    GetSample(_currentSampleIndex);
                 }
                 dataSample = _interpreter.CreateDataSample(_dataStream);
                 if (dataSample != null && dataSample.GetType() == typeof(ADMADataSample))
