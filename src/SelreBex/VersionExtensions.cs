@@ -63,8 +63,9 @@ public static class VersionExtensions
                 continue;
             }
 
-            // Starting at -1 with a strict > test means values of -1 (unset Build or Revision) are
-            // only kept through the == branch while nothing higher has been found.
+            // Starting at -1 with a strict > test means a candidate's -1 (unset Build or Revision)
+            // is only kept through the == branch while nothing higher has been found. An unset
+            // element of versionToCompare counts as 0 here, so a candidate's 0 is not above it.
             int highestVersionOfElement = -1;
 
             // Ascending order means that once a higher value is found, the list is cleared and
@@ -73,7 +74,7 @@ public static class VersionExtensions
 
             foreach (var c in versionsList)
             {
-                if (c[_versionElementIndex[ve]] > highestVersionOfElement && c[_versionElementIndex[ve]] <= versionToCompareList[_versionElementIndex[ve]])
+                if (c[_versionElementIndex[ve]] > highestVersionOfElement && c[_versionElementIndex[ve]] <= Math.Max(versionToCompareList[_versionElementIndex[ve]], 0))
                 {
                     highestVersionOfElement = c[_versionElementIndex[ve]];
                     remainingElements.Clear();

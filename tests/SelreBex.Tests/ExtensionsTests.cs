@@ -46,6 +46,7 @@ public class ExtensionsTests
         Assert.Equal(new Version(1, 0, 1, 0), new Version(1, 0, 1, 0).EqualOrHighest(versions, VersionElement.Minor | VersionElement.Build));
         Assert.Null(new Version(1, 2, 0, 0).EqualOrHighest(versions, VersionElement.Minor));
         Assert.Equal(new Version(1, 1), new Version(1, 1, 0, 0).EqualOrHighest(new List<Version> { new(1, 0), new(1, 1) }, VersionElement.Minor));
+        Assert.Equal(new Version(1, 2, 0, 0), new Version(1, 2, 7).EqualOrHighest(new List<Version> { new(1, 2, 0, 0), new(1, 2, 9, 0), new(1, 3, 0, 0) }, VersionElement.Minor));
 
         Assert.True(new Version(1, 5).InRange(new Version(1, 0), new Version(2, 0)));
         Assert.False(new Version(1, 0).InRange(new Version(1, 0), new Version(2, 0)));
