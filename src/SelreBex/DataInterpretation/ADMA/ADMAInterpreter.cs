@@ -158,8 +158,7 @@ namespace SelreBex.DataInterpretation.ADMA
 
             if (dataSampleBase.GetType() == typeof(ADMADataSample))
             {
-                var dataSample = (ADMADataSample)(object)dataSampleBase;
-                return dataSample;
+                return dataSampleBase;
             }
 
             return null;
@@ -383,7 +382,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>IEnumerable with names from selected channelIDs.</returns>
         public IEnumerable<string> GetChannelNames(FormatID formatID, params uint[] channelIDs)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.GetChannelNames(channelIDs);
         }
 
@@ -408,7 +407,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>IEnumerable with names from selected channelIDs.</returns>
         public IEnumerable<string> GetPackageNames(FormatID formatID, params uint[] channelIDs)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.GetPackageNames(channelIDs);
         }
 
@@ -432,7 +431,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>Enumerable of all Units in one Format.</returns>
         public IEnumerable<Unit> GetUnits(FormatID formatID)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.GetUnits();
         }
 
@@ -456,7 +455,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>Enumerable of all Units corresponding to the given ChannelIDs.</returns>
         public IEnumerable<Unit> GetUnits(FormatID formatID, params uint[] channelIDs)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.GetUnits(channelIDs);
         }
 
@@ -480,7 +479,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>Enumerable of all UnitNames.</returns>
         public IEnumerable<string> GetUnitNames(FormatID formatID)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.GetUnitNames();
         }
 
@@ -504,7 +503,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>Enumerable of all UnitNames corresponding to the given ChannelIDs.</returns>
         public IEnumerable<string> GetUnitNames(FormatID formatID, params uint[] channelIDs)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.GetUnitNames(channelIDs);
         }
 
@@ -528,7 +527,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>Enumerable with channelIDs from selected format</returns>
         public uint[] GetChannelIDsAsArray(FormatID formatID)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.GetChannelIDsAsArray();
         }
 
@@ -540,7 +539,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>Enumerable with channelIDs from selected format</returns>
         public uint[] GetChannelIDsAsArray(FormatID formatID, Version formatVersion)
         {
-            var admaDataSample = (ADMADataSample)CreateDataSample(formatID, formatVersion)!;
+            var admaDataSample = CreateDataSample(formatID, formatVersion)!;
             return admaDataSample.GetChannelIDsAsArray();
         }
 
@@ -551,7 +550,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>Enumerable with packageIDs from selected format</returns>
         public uint[] GetPackagesIDsAsArray(FormatID formatID)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.GetPackageIDsAsArray();
         }
 
@@ -563,7 +562,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>Enumerable with packageIDs from selected format</returns>
         public uint[] GetPackagesIDsAsArray(FormatID formatID, Version formatVersion)
         {
-            var admaDataSample = (ADMADataSample)CreateDataSample(formatID, formatVersion)!;
+            var admaDataSample = CreateDataSample(formatID, formatVersion)!;
             return admaDataSample.GetPackageIDsAsArray();
         }
 
@@ -574,7 +573,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>enumerable with channelIDs from selected format.</returns>
         public string[] GetChannelNamesAsArray(FormatID formatID)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.GetChannelNamesAsArray();
         }
 
@@ -586,7 +585,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>enumerable with channelIDs from selected format.</returns>
         public string[] GetChannelNamesAsArray(FormatID formatID, Version formatVersion)
         {
-            var admaDataSample = (ADMADataSample)CreateDataSample(formatID, formatVersion)!;
+            var admaDataSample = CreateDataSample(formatID, formatVersion)!;
             return admaDataSample.GetChannelNamesAsArray();
         }
 
@@ -597,7 +596,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>enumerable with packageIDs from selected format.</returns>
         public string[] GetPackageNamesAsArray(FormatID formatID)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.GetPackageNamesAsArray();
         }
 
@@ -609,7 +608,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>enumerable with packageIDs from selected format.</returns>
         public string[] GetPackageNamesAsArray(FormatID formatID, Version formatVersion)
         {
-            var admaDataSample = (ADMADataSample)CreateDataSample(formatID, formatVersion)!;
+            var admaDataSample = CreateDataSample(formatID, formatVersion)!;
             return admaDataSample.GetPackageNamesAsArray();
         }
 
@@ -621,7 +620,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>IEnumerable with names from selected channelIDs.</returns>
         public string[] GetChannelNamesAsArray(FormatID formatID, params uint[] channelIDs)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.GetChannelNamesAsArray(channelIDs);
         }
 
@@ -646,7 +645,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>IEnumerable with names from selected channelIDs.</returns>
         public string[] GetPackageNamesAsArray(FormatID formatID, params uint[] channelIDs)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.GetPackageNamesAsArray(channelIDs);
         }
 
@@ -670,7 +669,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>Array of all Units in one Format.</returns>
         public Unit[] GetUnitsAsArray(FormatID formatID)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.GetUnitsAsArray();
         }
 
@@ -682,7 +681,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>Array of all Units in one Format.</returns>
         public Unit[] GetUnitsAsArray(FormatID formatID, Version formatVersion)
         {
-            var admaDataSample = (ADMADataSample)CreateDataSample(formatID, formatVersion)!;
+            var admaDataSample = CreateDataSample(formatID, formatVersion)!;
             return admaDataSample.GetUnitsAsArray();
         }
 
@@ -694,7 +693,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>Array of all Units corresponding to the given ChannelIDs.</returns>
         public Unit[] GetUnitsAsArray(FormatID formatID, params uint[] channelIDs)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.GetUnitsAsArray(channelIDs);
         }
         /// <summary>
@@ -706,7 +705,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>Array of all Units corresponding to the given ChannelIDs.</returns>
         public Unit[] GetUnitsAsArray(FormatID formatID, Version formatVersion, params uint[] channelIDs)
         {
-            var admaDataSample = (ADMADataSample)CreateDataSample(formatID, formatVersion)!;
+            var admaDataSample = CreateDataSample(formatID, formatVersion)!;
             return admaDataSample.GetUnitsAsArray(channelIDs);
         }
 
@@ -717,7 +716,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>Array of all UnitNames.</returns>
         public string[] GetUnitNamesAsArray(FormatID formatID)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.GetUnitNamesAsArray();
         }
 
@@ -729,7 +728,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>Array of all UnitNames.</returns>
         public string[] GetUnitNamesAsArray(FormatID formatID, Version formatVersion)
         {
-            var admaDataSample = (ADMADataSample)CreateDataSample(formatID, formatVersion)!;
+            var admaDataSample = CreateDataSample(formatID, formatVersion)!;
             return admaDataSample.GetUnitNamesAsArray();
         }
 
@@ -741,7 +740,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>Array of all UnitNames corresponding to the given ChannelIDs.</returns>
         public string[] GetUnitNamesAsArray(FormatID formatID, params uint[] channelIDs)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.GetUnitNamesAsArray(channelIDs);
         }
 
@@ -879,7 +878,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>TRUE if packageID is contained in Format, else FALSE.</returns>
         public bool ContainsPackage(FormatID formatID, uint packageID)
         {
-            var admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            var admaDataSample = CreateDataSample(formatID)!;
             return admaDataSample.ContainsPackage(packageID);
         }
 
@@ -893,7 +892,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>IEnumerable of boolean containing info about containing PackageIDs in Format.</returns>
         public IEnumerable<bool> ContainsPackage(FormatID formatID, params uint[] packageIDs)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID)!;
 
             foreach (uint pkgNum in packageIDs)
             {
@@ -924,7 +923,7 @@ namespace SelreBex.DataInterpretation.ADMA
         /// <returns>IEnumerable of boolean containing info about containing ChannelIDs in Format.</returns>
         public IEnumerable<bool> ContainsPackage(FormatID formatID, Version formatVersion, params uint[] packageIDs)
         {
-            ADMADataSample admaDataSample = (ADMADataSample)CreateDataSample(formatID, formatVersion)!;
+            ADMADataSample admaDataSample = CreateDataSample(formatID, formatVersion)!;
 
             foreach (uint pkgNum in packageIDs)
             {
@@ -1089,7 +1088,7 @@ namespace SelreBex.DataInterpretation.ADMA
         {
             var admaHeader = new ADMAHeader(rawData);
 
-            ChannelCollection CI = new ChannelCollection();
+            ChannelCollection debugChannels = new ChannelCollection();
 
             int receivedDataOffset = (int)admaHeader.HeaderSizeInByte;
             byte[] buffer1 = new byte[4];
@@ -1113,7 +1112,7 @@ namespace SelreBex.DataInterpretation.ADMA
 
             for (int i = 0; i < amountUINT32; i++)
             {
-                CI.AddChannel(
+                debugChannels.AddChannel(
                     new ChannelNumeric(
                         $"DebugUINT32_{i}",
                         (uint)(99000 + i),
@@ -1135,7 +1134,7 @@ namespace SelreBex.DataInterpretation.ADMA
 
             for (int i = 0; i < amountFLOAT32; i++)
             {
-                CI.AddChannel(
+                debugChannels.AddChannel(
                     new ChannelNumeric(
                         $"DebugFLOAT_{i}",
                         (uint)(99500 + i),
@@ -1156,8 +1155,8 @@ namespace SelreBex.DataInterpretation.ADMA
             }
 
             int bytes = receivedDataOffset + 8 + (amountUINT32 * 4) + (amountFLOAT32 * 4);
-            byte[] buffer = new byte[(int)bytes];
-            rawData.Read(buffer, 0, (int)bytes);
+            byte[] buffer = new byte[bytes];
+            rawData.Read(buffer, 0, bytes);
 
             var admaHeaderDef = new MessageFormatHeaderDefinition
             {
@@ -1169,7 +1168,7 @@ namespace SelreBex.DataInterpretation.ADMA
                 FormatName = $"{admaHeader.FormatID}"
             };
 
-            var admaDataSample = new ADMADataSample(admaHeaderDef, CI);
+            var admaDataSample = new ADMADataSample(admaHeaderDef, debugChannels);
 
             admaDataSample.ADMAHeader = admaHeader;
             admaDataSample.FormatVersionExpected = admaHeader.FormatVersion;
