@@ -58,7 +58,7 @@ namespace SelreBex.DataInterpretation
             // Reads one bit, counted from the least significant bit of the byte. Example: byte
             // 0x04 with BitOffset 2 gives true. An offset past the raw data throws here, and
             // unlike Value this getter does not catch it.
-            this._valueBool = ((this._internalRawData[this.ByteOffset] >> (int)(this.BitOffset)) & 1) == 1 ? true : false;
+            this._valueBool = ((this._internalRawData[this.ByteOffset] >> (int)(this.BitOffset)) & 1) == 1;
             // Stores 1 or 0 so the shared Value and the sentinel check see the bit as calculated.
             this._value = Convert.ToDecimal( this._valueBool );
         }

@@ -116,7 +116,7 @@ namespace SelreBex.DataInterpretation
                                         // Max, Scale and Unit are not read for them.
                                         uint cBoolByteOffset = Convert.ToUInt32(channelElement.SelectSingleNode("ByteOffset").InnerText);
                                         uint cBoolBitOffset = Convert.ToUInt32(channelElement.SelectSingleNode("BitOffset").InnerText);
-                                        channel = (Channel)new ChannelBool( channelName,
+                                        channel = new ChannelBool( channelName,
                                                                     cID,
                                                                     packageID,
                                                                     cDecimalPlaces,
@@ -140,10 +140,8 @@ namespace SelreBex.DataInterpretation
                                         uint cNumericBitOffset = Convert.ToUInt32(channelElement.SelectSingleNode("BitOffset").InnerText);
                                         uint cLengthBits = Convert.ToUInt32(channelElement.SelectSingleNode("LengthBits").InnerText);
                                         String cUnitstag = channelElement.SelectSingleNode("Unit").InnerText;
-                                        // Looks the unit text up a second time; cUnitstag holds
-                                        // the same string and is not used.
-                                        Unit cUnit = _unitMap[ (channelElement.SelectSingleNode("Unit").InnerText) ];
-                                        channel = (Channel)new ChannelNumeric(  channelName,
+                                        Unit cUnit = _unitMap[cUnitstag];
+                                        channel = new ChannelNumeric(  channelName,
                                                                         cID,
                                                                         packageID,
                                                                         dt,

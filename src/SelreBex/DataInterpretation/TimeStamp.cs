@@ -93,7 +93,7 @@ namespace SelreBex.DataInterpretation
 										GPSTimeStamp.Millisecond;
 
 			// Mark day of the GPS is not settable
-			_isDateSettable = !true;
+			_isDateSettable = false;
 
 			// Mark all time units as set
 			IsRecordingDateSet = IsLeapSecondsSet = IsTimeSinceMidnightSet= true;

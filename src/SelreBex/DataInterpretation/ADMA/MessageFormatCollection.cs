@@ -97,7 +97,6 @@ namespace SelreBex.DataInterpretation.ADMA
             // contains this text is parsed as a definition.
             foreach (var resourceName in Assembly.GetExecutingAssembly()
                 .GetManifestResourceNames()
-                .Cast<string>()
                 .Where(resourceName => resourceName.Contains("DataInterpretation.ADMA.XMLResources")))
             {
                 using (var stream = new StreamReader(Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName)))
