@@ -47,9 +47,9 @@ namespace SelreBex.DataInterpretation
 		public ReceivedRawData DeepClone()
 		{
 			// Copying into a fresh array keeps the clone separate from the source buffer.
-			var narrayReadOnlyCopy = new byte[this.Bytes.Count];
-			this.Bytes.CopyTo(narrayReadOnlyCopy, 0);
-			return new ReceivedRawData(this.Timestamp, narrayReadOnlyCopy);
+			var bytesCopy = new byte[this.Bytes.Count];
+			this.Bytes.CopyTo(bytesCopy, 0);
+			return new ReceivedRawData(this.Timestamp, bytesCopy);
 		}
 	}
 }

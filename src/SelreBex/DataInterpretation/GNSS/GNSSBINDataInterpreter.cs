@@ -152,9 +152,9 @@ namespace SelreBex.DataInterpretation.GNSS
 					// buffer's last byte.
 					if (Index + sampleLength <= _rawDataBytes.Length)
 					{
-						byte[] csvRow = new byte[sampleLength];
+						byte[] sampleBytes = new byte[sampleLength];
 
-						Array.Copy(_rawDataBytes, Index, csvRow, 0, sampleLength);
+						Array.Copy(_rawDataBytes, Index, sampleBytes, 0, sampleLength);
 
 						var dataSample = new GNSSDataSample(headerGECKO);
 
@@ -172,7 +172,7 @@ namespace SelreBex.DataInterpretation.GNSS
 							}
 						}
 
-						dataSample.SetRawData(new ReceivedData(timestamp, csvRow));
+						dataSample.SetRawData(new ReceivedData(timestamp, sampleBytes));
 
 						_sampleQueue.Enqueue(dataSample);
 
@@ -216,19 +216,19 @@ namespace SelreBex.DataInterpretation.GNSS
 				// Resort timestamp range collection
 				_timeStampCollection.ForEach(st => { st.SubOffset(LastIndex); });
 
-				List<TimeStampRange> negativeIndices = new();
+				List<TimeStampRange> remainingRanges = new();
 
 				foreach (var timestampRange in _timeStampCollection)
 				{
 					// Take not negative indices
 					if (!timestampRange.IsIndexNegative)
 					{
-						negativeIndices.Add(timestampRange);
+						remainingRanges.Add(timestampRange);
 					}
 				}
 
 				// Only the ranges that still reach into the kept rest stay.
-				_timeStampCollection = negativeIndices;
+				_timeStampCollection = remainingRanges;
 
 				// A range that started before the cut is clamped to begin at index 0.
 				_timeStampCollection[0].IndexBegin = _timeStampCollection[0].IndexBegin < 0 ? 0 : _timeStampCollection[0].IndexBegin;

@@ -206,7 +206,7 @@ namespace SelreBex.DataIO.FileIO.ADMA
         /// <returns></returns>
         private ADMADataSample getNextSample()
         {
-            DataSample dataSample = null;
+            ADMADataSample dataSample = null;
             // First sample: the file is scanned until one packet parses as an ADMADataSample, and
             // its start offset is recorded.
             if (_dataStream.Position < _dataStream.Length - 1 && _sampleIndices.Count == 0 )
@@ -217,7 +217,7 @@ namespace SelreBex.DataIO.FileIO.ADMA
                     // The start offset is taken as the stream position after parsing minus the
                     // packet size, so it assumes CreateDataSample consumed exactly
                     // PackageSizeInByte bytes.
-                    _sampleIndices.Add(new FileIndex() { Index = _dataStream.Position - dataSample.PackageSizeInByte, FormatID = ((ADMADataSample)dataSample).FormatID });
+                    _sampleIndices.Add(new FileIndex() { Index = _dataStream.Position - dataSample.PackageSizeInByte, FormatID = dataSample.FormatID });
                     _currentSampleIndex = 0;
                 }
                 else
@@ -238,7 +238,7 @@ namespace SelreBex.DataIO.FileIO.ADMA
                 dataSample = _interpreter.CreateDataSample(_dataStream);
                 if (dataSample != null && dataSample.GetType() == typeof(ADMADataSample))
                 {
-                    _sampleIndices.Add(new FileIndex() { Index = _dataStream.Position - dataSample.PackageSizeInByte, FormatID = ((ADMADataSample)dataSample).FormatID });
+                    _sampleIndices.Add(new FileIndex() { Index = _dataStream.Position - dataSample.PackageSizeInByte, FormatID = dataSample.FormatID });
                     _currentSampleIndex++;
                 }
                 else
@@ -256,7 +256,7 @@ namespace SelreBex.DataIO.FileIO.ADMA
             {
                 _fileScanned = true;
             }
-            return dataSample as ADMADataSample;
+            return dataSample;
         }
 
         /// <summary>
@@ -291,10 +291,10 @@ namespace SelreBex.DataIO.FileIO.ADMA
         /// <returns></returns>
         private ADMADataSample getSample(FileStream dataStream)
         {
-            DataSample dataSample = _interpreter.CreateDataSample(dataStream);
+            ADMADataSample dataSample = _interpreter.CreateDataSample(dataStream);
             if (dataSample != null && dataSample.GetType() == typeof(ADMADataSample))
             {
-                return dataSample as ADMADataSample;
+                return dataSample;
             }
 
             return null;

@@ -114,7 +114,7 @@ namespace SelreBex.DataIO.FileIO.ADMA
             }
 
             setReader(_fileCoding);
-            _specificReader?.InitReader((_fileInfo.FullName));
+            _specificReader?.InitReader(_fileInfo.FullName);
         }
         protected override void deinitFileReader()
         {

@@ -79,11 +79,11 @@ namespace SelreBex.DataInterpretation.GNSS.Header
 			HEADER_LENGTH_28 headerStruct = StructConverter.CopyByteArrayToStruct<HEADER_LENGTH_28>(data);
 
 			this.GNSS_Sync = BitConverter.ToString(headerStruct.GNSS_SYNC);
-			this.HeaderLength = (int)headerStruct.HEAD_LENGTH;
+			this.HeaderLength = headerStruct.HEAD_LENGTH;
 			this.MessageID = (NMEAMessageID)headerStruct.MESSAGE_ID;
-			this.MessageLength = (int)headerStruct.MESSAGE_LENGTH;
-			this.GNSSWeek = (int)headerStruct.GNSS_WEEK;
-			this.GNSSMS = (Int64)headerStruct.GNSS_MS;
+			this.MessageLength = headerStruct.MESSAGE_LENGTH;
+			this.GNSSWeek = headerStruct.GNSS_WEEK;
+			this.GNSSMS = headerStruct.GNSS_MS;
 		}
 
 	}
