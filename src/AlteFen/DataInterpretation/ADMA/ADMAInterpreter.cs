@@ -137,9 +137,9 @@ namespace AlteFen.DataInterpretation.ADMA
             // bytes +2 and +3 come first so that the Version is built as
             // major.minor.build.revision.
             Version version = new Version(revRawData.Bytes[indexMemoryAdressMessageVersion + 2],
-                (int)revRawData.Bytes[indexMemoryAdressMessageVersion + 3],
-                (int)revRawData.Bytes[indexMemoryAdressMessageVersion],
-                (int)revRawData.Bytes[indexMemoryAdressMessageVersion + 1]);
+                revRawData.Bytes[indexMemoryAdressMessageVersion + 3],
+                revRawData.Bytes[indexMemoryAdressMessageVersion],
+                revRawData.Bytes[indexMemoryAdressMessageVersion + 1]);
 
             // Only an exact version match is used here, so a Delta version without a definition
             // fails at the lookup.
